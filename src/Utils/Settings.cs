@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using System.Xml;
+using System.IO;
+
+namespace Tile_Engine.Utils
+{
+    public static class Settings
+    {
+        public static int[] Load()
+        {
+            if (File.Exists(Directory.GetCurrentDirectory().ToString() + "/Settings.xml"))
+            {
+                XmlDocument xmlDoc = new XmlDocument();
+                xmlDoc.XmlResolver = null;
+                xmlDoc.Load(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+
+                XmlElement elem = (XmlElement) xmlDoc.GetElementsByTagName("settings")[0];
+
+                XmlAttribute volumeAttr = elem.Attributes["Volume"];
+                XmlAttribute fscreenChkbox = elem.Attributes["Fullscreen"];
+
+                XmlAttribute windWidth = elem.Attributes["windowWidth"];
+                XmlAttribute windHeight = elem.Attributes["windowHeight"];
+
+                int[] retVal = {int.Parse(volumeAttr.Value), int.Parse(fscreenChkbox.Value), int.Parse(windWidth.Value), int.Parse(windHeight.Value)};
+
+                return retVal;
+
+            }
+            else
+            {
+                return null;
+            }
+        }
+
+        public static void Save(String name, int value)
+        {
+            if (File.Exists(Directory.GetCurrentDirectory().ToString() + "/Settings.xml"))
+            {
+                XmlDocument xmlDoc = new XmlDocument();
+                xmlDoc.XmlResolver = null;
+                xmlDoc.Load(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+
+                XmlElement elem = (XmlElement)xmlDoc.GetElementsByTagName("settings")[0];
+
+                switch (name)
+                {
+                    case "Volume": elem.Attributes["Volume"].Value = value.ToString(); break;
+                    case "Fullscreen": elem.Attributes["Fullscreen"].Value = value.ToString(); break;
+                    case "windowWidth": elem.Attributes["windowWidth"].Value = value.ToString(); break;
+                    case "windowHeight": elem.Attributes["windowHeight"].Value = value.ToString(); break;
+                }
+
+                xmlDoc.Save(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+            }
+            else
+            {
+                XmlDocument xmlDoc = new XmlDocument();
+
+                XmlElement root = xmlDoc.CreateElement("root");
+                XmlElement elem = xmlDoc.CreateElement("settings");
+
+                XmlAttribute volumeAttr = xmlDoc.CreateAttribute("Volume");
+                XmlAttribute fscreenChkbox = xmlDoc.CreateAttribute("Fullscreen");
+                XmlAttribute windWidth = xmlDoc.CreateAttribute("windowWidth");
+                XmlAttribute windHeight = xmlDoc.CreateAttribute("windowHeight");
+
+                elem.Attributes.Append(volumeAttr);
+                elem.Attributes.Append(fscreenChkbox);
+                elem.Attributes.Append(windWidth);
+                elem.Attributes.Append(windHeight);
+
+                switch (name)
+                {
+                    case "Volume": elem.Attributes["Volume"].Value = value.ToString(); break;
+                    case "Fullscreen": elem.Attributes["Fullscreen"].Value = value.ToString(); break;
+                    case "windowWidth": elem.Attributes["windowWidth"].Value = value.ToString(); break;
+                    case "windowHeight": elem.Attributes["windowHeight"].Value = value.ToString(); break;
+                }
+
+                root.AppendChild(elem);
+                xmlDoc.AppendChild(root);
+                xmlDoc.Save(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+
+            }
+        }
+
+
+        public static void SaveAll(int volume, int fullscreen, int windowWidth, int windowHeight)
+        {
+            if (File.Exists(Directory.GetCurrentDirectory().ToString() + "/Settings.xml"))
+            {
+                XmlDocument xmlDoc = new XmlDocument();
+                xmlDoc.XmlResolver = null;
+                xmlDoc.Load(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+
+                XmlElement elem = (XmlElement)xmlDoc.GetElementsByTagName("settings")[0];
+
+                elem.Attributes[0].Value = volume.ToString();
+                elem.Attributes[1].Value = fullscreen.ToString();
+                elem.Attributes[2].Value = windowWidth.ToString();
+                elem.Attributes[3].Value = windowHeight.ToString();
+
+                xmlDoc.Save(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+            }
+            else
+            {
+                XmlDocument xmlDoc = new XmlDocument();
+
+                XmlElement root = xmlDoc.CreateElement("root");
+                XmlElement elem = xmlDoc.CreateElement("settings");
+
+                XmlAttribute volumeAttr = xmlDoc.CreateAttribute("Volume");
+                XmlAttribute fscreenChkbox = xmlDoc.CreateAttribute("Fullscreen");
+                XmlAttribute windWidth = xmlDoc.CreateAttribute("windowWidth");
+                XmlAttribute windHeight = xmlDoc.CreateAttribute("windowHeight");
+
+                elem.Attributes.Append(volumeAttr);
+                elem.Attributes.Append(fscreenChkbox);
+                elem.Attributes.Append(windWidth);
+                elem.Attributes.Append(windHeight);
+
+                elem.Attributes["Volume"].Value = volume.ToString();
+                elem.Attributes["Fullscreen"].Value = fullscreen.ToString();
+                elem.Attributes["windowWidth"].Value = windowWidth.ToString(); 
+                elem.Attributes["windowHeight"].Value = windowHeight.ToString();
+
+                root.AppendChild(elem);
+                xmlDoc.AppendChild(root);
+                xmlDoc.Save(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+            }
+        }
+
+    }
+}
