@@ -101,6 +101,9 @@ namespace Tile_Engine.Tiles
 
         public virtual void SecondaryUse()
         {
+            Item i = Constants.itemAt((int)(position.X / 24), (int)(position.Y / 24));
+            if (i != null)
+                i.SecondaryUse();
         }
         #endregion
     }

@@ -78,7 +78,14 @@ namespace Tile_Engine.Utils
         }
         public static bool itemPickupable(int type, int subType)
         {
-            return false;
+            switch (type)
+            {
+                case 1: //kladivo
+                case 2: //skrutkovač
+                case 3: //krompáč
+                    return true;
+                default: return false;
+            }
         }
         public static Item itemAt(int x, int y)
         {

@@ -37,6 +37,7 @@ namespace Tile_Engine.Utils
 
         public static void DrawLevelSelect(SpriteBatch spritebatch)
         {
+            Game1.DrawMenu(spritebatch, levels.ConvertAll(level => level.name).ToArray());
         }
     }
 }
