@@ -92,8 +92,8 @@ namespace Tile_Engine.Utils {
                         (string)level["name"].Value,
                         (int)level["x"].Value,
                         (int)level["y"].Value,
-                        (bool)level["unlocked"].Value,
-                        (bool)level["completed"].Value
+                        (byte)level["unlocked"] == 1,
+                        (byte)level["completed"] == 1
                         )
                     );
             }
@@ -116,12 +116,17 @@ namespace Tile_Engine.Utils {
                     int[] sizes = (int[])tiles["size"].Value;
 
                     Tile[,] m = MapBuilder.BuildMap(sizes[0], sizes[1]);
+                    List<object[]> dOors = new List<object[]>();
                     for (int i = 0; i < sizes[0]; i++) {
                         for (int j = 0; j < sizes[1]; j++) {
                             try {
                                 TagCompound tmp = (TagCompound)tiles[(i * 24) + "|" + (j * 24)];
 
                                 m[i, j] = Constants.createTile((int)tmp["posX"], (int)tmp["posY"], (int)tmp["type"], (int)tmp["subType"], (byte)tmp["rotation"]); //create basic tile
+
+                                if ((int)tmp["type"] == 3 && (int[])tmp["special"] != null) { //door special
+                                    dOors.Add(new object[] { new int[] { i, j }, (int[])tmp["special"] });
+                                }
                             }
                             catch (Exception) {
 
@@ -141,6 +146,7 @@ namespace Tile_Engine.Utils {
 
                     Game1.tiles = m;
                     Game1.items = itms;
+                    Constants.LinkDaDoars(dOors);
                     Constants.mapWidth = sizes[0];
                     Constants.mapHeight = sizes[1];
                     Constants.mapName = (string)level["name"].Value;
@@ -156,12 +162,34 @@ namespace Tile_Engine.Utils {
 
         public static void SaveLevelToCompound(string path, int x, int y) {
             nbtFile.Load(path);
-            
+            TagCompound compound = (TagCompound)((NBT.Tags.Tag)nbtFile.RootTag)["levels"];
+            byte unlocked = 1, completed = 0;
+            foreach (var old in compound) {
+                if (old.Key == x + "|" + y) {
+                    unlocked = (byte)old.Value["unlocked"];
+                    completed = (byte)old.Value["completed"];
+                }
+            }
+
+            TagCompound level = new TagCompound();
+            level.Add("x", new NBT.Tags.TagInt(x));
+            level.Add("y", new NBT.Tags.TagInt(y));
+            level.Add("unlocked", new NBT.Tags.TagByte(unlocked));
+            level.Add("completed", new NBT.Tags.TagByte(completed));
+            WriteMap(level);
+            compound.Add(x + "|" + y, level); //replaces the level at x|y
+            nbtFile.Save(path);
         }
 
         public static void SaveMap() {
             nbtFile = new NBTFile();
-            nbtFile.RootTag.Add("name", new NBT.Tags.TagString(Constants.mapName));
+            WriteMap(nbtFile.RootTag);
+            nbtFile.Save("levels/"+Constants.mapName+".lvl");
+            MessageBox.Show("Mapa uložená v: levels/" + Constants.mapName + ".lvl");
+        }
+
+        private static void WriteMap(TagCompound map) {
+            map.Add("name", new NBT.Tags.TagString(Constants.mapName));
             #region tileSave
             TagCompound tileCompound = new TagCompound();
 
@@ -180,7 +208,7 @@ namespace Tile_Engine.Utils {
                 }
             }
 
-            nbtFile.RootTag.Add("tiles", tileCompound);
+            map.Add("tiles", tileCompound);
             #endregion
             #region ItemSave
             TagCompound itemCompound = new TagCompound();
@@ -198,12 +226,8 @@ namespace Tile_Engine.Utils {
                 itemCompound.Add("i" + c, tmp);
                 c++;
             }
-            nbtFile.RootTag.Add("items", itemCompound);
+            map.Add("items", itemCompound);
             #endregion
-            
-            nbtFile.Save("Levels/"+Constants.mapName+".lvl");
-            MessageBox.Show("Mapa uložená v: levels/" + Constants.mapName + ".lvl");
-
         }
 
         #region helpers
@@ -222,7 +246,7 @@ namespace Tile_Engine.Utils {
         }
 
         private static bool isOveriddenTile(Tile t) {
-            if (t.position.X == 0 || t.position.Y == 0 || t.position.X == Constants.mapWidth * 24 || t.position.Y == Constants.mapHeight * 24 || t.type == 1) { //border pos
+            if (t.position.X == 0 || t.position.Y == 0 || t.position.X == (Constants.mapWidth - 1) * 24 || t.position.Y == (Constants.mapHeight - 1) * 24 || t.type == 1) { //border pos
                 return true;
             }
             return false;
