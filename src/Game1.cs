@@ -23,7 +23,7 @@ namespace Tile_Engine
         public static Player player;
         public static GameState currentState;
         public static bool isEditing;
-        public static SpriteFont font;
+        private static SpriteFont font;
         public static int selected;
 
         private static int[][] resolutions = { new int[] { 800, 600 }, new int[] { 1024, 768 }, new int[] { 1280, 720 } };
