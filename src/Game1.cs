@@ -35,6 +35,7 @@ namespace Tile_Engine
         Texture2D tileSheet, playerSheet;
         KeyboardState keys, oldKeys;
         GameState lastState;
+        string compoundFile;
 
         Vector2 editorCamera;
         int cursorX, cursorY, placeType, placeSubType, compoundX, compoundY;
@@ -54,7 +55,7 @@ namespace Tile_Engine
             int[] settings = Settings.Load();
             if (settings == null)
             {
-                settings = new int[] { 10, 0, 800, 600 };
+                settings = Settings.defaults;
                 Settings.SaveAll(settings[0], settings[1], settings[2], settings[3]);
             }
             Sounds.volume = settings[0];
@@ -212,6 +213,7 @@ namespace Tile_Engine
                 MapLoader.LoadLevel(level.path);
             else
                 MapLoader.LoadLevelFromCompound(level.path, level.x, level.y);
+            compoundFile = level.path;
             StartLevel(level.x, level.y);
         }
 
@@ -328,7 +330,7 @@ namespace Tile_Engine
             if (Pressed(Keys.F5) && compoundX < 0)
                 MapLoader.SaveMap();
             else if (Pressed(Keys.F5))
-                MapLoader.SaveLevelToCompound(compoundPath, compoundX, compoundY);
+                MapLoader.SaveLevelToCompound(compoundFile, compoundX, compoundY);
             if (Pressed(Keys.F6))
                 SaveToCompound();
         }
@@ -339,7 +341,7 @@ namespace Tile_Engine
                 MapLoader.CreateLevelCompound(compoundPath);
             if (compoundX >= 0)
             {
-                MapLoader.SaveLevelToCompound(compoundPath, compoundX, compoundY);
+                MapLoader.SaveLevelToCompound(compoundFile, compoundX, compoundY);
                 return;
             }
             LevelSelect.levels.Clear();

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework.Input;
 using Tile_Engine;
@@ -35,6 +36,15 @@ namespace TileEngine.Tests
             MapLoader.LoadLevelFromCompound("levels/levelCompound.lvlc", 1, 0);
             Assert.Equal("druha", Constants.mapName);
             Assert.Equal(12, Constants.mapWidth);
+
+            byte[] compound = File.ReadAllBytes("levels/levelCompound.lvlc");
+            File.Copy("levels/levelCompound.lvlc", "levels/other.lvlc");
+            game.Press(Keys.Escape, Keys.Down, Keys.Enter, Keys.Down, Keys.Enter);
+            game.Choose("other.lvlc");
+            game.Choose("druha");
+            game.Press(Keys.T, Keys.Enter, Keys.F5);
+            Assert.Equal(compound, File.ReadAllBytes("levels/levelCompound.lvlc"));
+            Assert.NotEqual(compound, File.ReadAllBytes("levels/other.lvlc"));
         }
     }
 }

@@ -40,8 +40,9 @@ namespace TileEngine.Tests
             game.RunUntil(Game1.GameState.InMenu, 600);
             game.Press(Keys.Down, Keys.Down, Keys.Enter);
 
+            System.IO.File.Delete("Settings.xml");
             game.Press(Keys.Down, Keys.Left, Keys.Left);
-            Assert.Equal(8, Settings.Load()[0]);
+            Assert.Equal(new int[] { 8, 0, 800, 600 }, Settings.Load());
             game.Press(Keys.Down, Keys.Enter);
             Assert.True(Game1.graphics.IsFullScreen);
             game.Press(Keys.Left, Keys.Up, Keys.Up, Keys.Right, Keys.Down, Keys.Down, Keys.Down, Keys.Enter);

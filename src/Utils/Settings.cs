@@ -7,6 +7,8 @@ namespace Tile_Engine.Utils
 {
     public static class Settings
     {
+        public static readonly int[] defaults = { 10, 0, 800, 600 };
+
         public static int[] Load()
         {
             if (File.Exists(Directory.GetCurrentDirectory().ToString() + "/Settings.xml"))
@@ -65,6 +67,11 @@ namespace Tile_Engine.Utils
                 XmlAttribute fscreenChkbox = xmlDoc.CreateAttribute("Fullscreen");
                 XmlAttribute windWidth = xmlDoc.CreateAttribute("windowWidth");
                 XmlAttribute windHeight = xmlDoc.CreateAttribute("windowHeight");
+
+                volumeAttr.Value = defaults[0].ToString();
+                fscreenChkbox.Value = defaults[1].ToString();
+                windWidth.Value = defaults[2].ToString();
+                windHeight.Value = defaults[3].ToString();
 
                 elem.Attributes.Append(volumeAttr);
                 elem.Attributes.Append(fscreenChkbox);
