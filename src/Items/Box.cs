@@ -29,9 +29,9 @@ namespace Tile_Engine.Items
             int distX = (int)Math.Abs(player.X - this.position.X);
             int distY = (int)Math.Abs(player.Y - this.position.Y);
             int shift = Constants.tileDimension;
-            bool chooseХ = (distX > distY) ? true : false;
+            bool chooseX = distX > distY;
             Vector2 factors = new Vector2(0, 0);
-            if (chooseХ)
+            if (chooseX)
                 factors.X -= (((player.X > this.position.X)) ? 1 : -1);
             else
                 factors.Y -= (((player.Y > this.position.Y)) ? 1 : -1);
@@ -50,7 +50,7 @@ namespace Tile_Engine.Items
             if (setvalue)
             {
                 position += factors * new Vector2(shift, shift);
-                Tile tiletocheck = Game1.tiles[(int)(this.position.X / 24),(int)(this.position.Y / 24)];
+                Tile tiletocheck = Game1.tiles[(int)(this.position.X / shift),(int)(this.position.Y / shift)];
                 if (tiletocheck.type == 8)
                     ((BoxHole)tiletocheck).Activate(this);
             }
@@ -65,9 +65,9 @@ namespace Tile_Engine.Items
             int distX = (int)Math.Abs(player.X - this.position.X);
             int distY = (int)Math.Abs(player.Y - this.position.Y);
             int shift = Constants.tileDimension;
-            bool chooseХ = (distX > distY) ? true : false;
+            bool chooseX = distX > distY;
             Vector2 factors = new Vector2(0,0);
-            if (chooseХ)
+            if (chooseX)
                 factors.X += (((player.X > this.position.X)) ? 1 : -1);
             else
                 factors.Y += (((player.Y > this.position.Y)) ? 1 : -1);
@@ -82,22 +82,15 @@ namespace Tile_Engine.Items
             if (Constants.itemAt(boxPosInArrayX, boxPosInArrayY) != null)
                 setvalue = false;
 
-            if (new Microsoft.Xna.Framework.Rectangle(
-    (int)player.X,
-    (int)player.Y,
-    Constants.playerDimension + 1,
-    Constants.playerDimension + 1).Intersects(
-    new Microsoft.Xna.Framework.Rectangle(
-                     (int)(this.position.X + factors.X * shift),
-    (int)(this.position.Y + factors.Y * shift),
-                     shift, shift)))
-            {setvalue = false;}
+            if (new Rectangle((int)player.X, (int)player.Y, Constants.playerDimension + 1, Constants.playerDimension + 1).Intersects(
+                new Rectangle((int)(this.position.X + factors.X * shift), (int)(this.position.Y + factors.Y * shift), shift, shift)))
+                setvalue = false;
             if (tiletonextpos.collides && tiletonextpos.type == 8 && !((BoxHole)tiletonextpos).isOn())
                 setvalue = true;
             if (setvalue)
             {
                 position += factors * new Vector2(shift, shift);
-                Tile tiletocheck = Game1.tiles[(int)(this.position.X / 24),(int)(this.position.Y / 24)];
+                Tile tiletocheck = Game1.tiles[(int)(this.position.X / shift),(int)(this.position.Y / shift)];
                 if (tiletocheck.type == 8)
                     ((BoxHole)tiletocheck).Activate(this);
             }
