@@ -67,7 +67,7 @@ namespace Tile_Engine
             switch (name)
             {
                 case "playerStep":
-                    return (SoundState.Playing == sounds[0].State) ? true : false;
+                    return SoundState.Playing == sounds[0].State;
             }
             return false;
         }

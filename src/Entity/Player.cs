@@ -161,17 +161,16 @@ namespace Tile_Engine.Entity {
 		}
 
 		private void TakeItem(Item item) {
-			Item temp = item;
 			if (currentTool.type != 0) {
 				currentTool.toDraw = true;
-				int tileX = (int)temp.position.X / 24;
-				int tileY = (int)temp.position.Y / 24;
+				int tileX = (int)item.position.X / 24;
+				int tileY = (int)item.position.Y / 24;
 				currentTool.position = Game1.tiles[tileX, tileY].position;
 				currentTool.inWorld = true;
 			}
-			temp.inWorld = false;
-			temp.position = Vector2.Zero;
-			currentTool = temp;
+			item.inWorld = false;
+			item.position = Vector2.Zero;
+			currentTool = item;
 		}
 
 		private bool CanGo(byte dir) {

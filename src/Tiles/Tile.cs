@@ -218,7 +218,6 @@ namespace Tile_Engine.Tiles
             InitializeVars();
             this.position = position;
             this.type = 6;
-            this.rotation = rotation;
             this.rotatable = true;
             this.collides = true;
             this.isReflecting = false;
@@ -404,7 +403,6 @@ namespace Tile_Engine.Tiles
         {
             InitializeVars();
             this.position = position;
-            this.rotation = rotation;
             this.type = 6;
             this.linkedTeleport = null;
         }
@@ -441,7 +439,6 @@ namespace Tile_Engine.Tiles
         {
             InitializeVars();
             this.position = position;
-            this.rotation = rotation;
             this.collides = true;
             this.type = 7;
             this.lazorStrength = 0;
@@ -493,7 +490,6 @@ namespace Tile_Engine.Tiles
             this.discharging = false;
             this.currentFrame = 0;
             this.position = position;
-            this.rotation = rotation;
             this.rotatable = true;
             this.moveable = false;
             this.type = 5;

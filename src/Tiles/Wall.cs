@@ -14,7 +14,7 @@ namespace Tile_Engine.Tiles {
         }
 
         public override void Use(Item item) {
-            if (destroyable && item as Pickaxe != null) {
+            if (destroyable && item is Pickaxe) {
                 this.type = 1;
                 this.subType = 0;
                 this.collides = Constants.tileCollides(this.type, this.subType);

@@ -233,7 +233,7 @@ namespace Tile_Engine.Utils {
         #region helpers
         private static int[] getSpecialFor(Tile t) {
             int[] res = new int[] { };
-            if(t as Door != null) {
+            if(t is Door) {
                 Door d = t as Door;
                 res = new int[d.bound.Count*2];
                 for (int i = 0; i < d.bound.Count; i++) {

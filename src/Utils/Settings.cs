@@ -11,11 +11,11 @@ namespace Tile_Engine.Utils
 
         public static int[] Load()
         {
-            if (File.Exists(Directory.GetCurrentDirectory().ToString() + "/Settings.xml"))
+            if (File.Exists(Directory.GetCurrentDirectory() + "/Settings.xml"))
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+                xmlDoc.Load(Directory.GetCurrentDirectory() + "/Settings.xml");
 
                 XmlElement elem = (XmlElement) xmlDoc.GetElementsByTagName("settings")[0];
 
@@ -38,11 +38,11 @@ namespace Tile_Engine.Utils
 
         public static void Save(String name, int value)
         {
-            if (File.Exists(Directory.GetCurrentDirectory().ToString() + "/Settings.xml"))
+            if (File.Exists(Directory.GetCurrentDirectory() + "/Settings.xml"))
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+                xmlDoc.Load(Directory.GetCurrentDirectory() + "/Settings.xml");
 
                 XmlElement elem = (XmlElement)xmlDoc.GetElementsByTagName("settings")[0];
 
@@ -54,7 +54,7 @@ namespace Tile_Engine.Utils
                     case "windowHeight": elem.Attributes["windowHeight"].Value = value.ToString(); break;
                 }
 
-                xmlDoc.Save(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+                xmlDoc.Save(Directory.GetCurrentDirectory() + "/Settings.xml");
             }
             else
             {
@@ -88,7 +88,7 @@ namespace Tile_Engine.Utils
 
                 root.AppendChild(elem);
                 xmlDoc.AppendChild(root);
-                xmlDoc.Save(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+                xmlDoc.Save(Directory.GetCurrentDirectory() + "/Settings.xml");
 
             }
         }
@@ -96,11 +96,11 @@ namespace Tile_Engine.Utils
 
         public static void SaveAll(int volume, int fullscreen, int windowWidth, int windowHeight)
         {
-            if (File.Exists(Directory.GetCurrentDirectory().ToString() + "/Settings.xml"))
+            if (File.Exists(Directory.GetCurrentDirectory() + "/Settings.xml"))
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+                xmlDoc.Load(Directory.GetCurrentDirectory() + "/Settings.xml");
 
                 XmlElement elem = (XmlElement)xmlDoc.GetElementsByTagName("settings")[0];
 
@@ -109,7 +109,7 @@ namespace Tile_Engine.Utils
                 elem.Attributes[2].Value = windowWidth.ToString();
                 elem.Attributes[3].Value = windowHeight.ToString();
 
-                xmlDoc.Save(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+                xmlDoc.Save(Directory.GetCurrentDirectory() + "/Settings.xml");
             }
             else
             {
@@ -135,7 +135,7 @@ namespace Tile_Engine.Utils
 
                 root.AppendChild(elem);
                 xmlDoc.AppendChild(root);
-                xmlDoc.Save(Directory.GetCurrentDirectory().ToString() + "/Settings.xml");
+                xmlDoc.Save(Directory.GetCurrentDirectory() + "/Settings.xml");
             }
         }
 
