@@ -4,7 +4,7 @@ using Tile_Engine.Tiles;
 using Tile_Engine.Items;
 
 namespace Tile_Engine.Effects {
-    class LazorLight : Tile_Engine.Effects.Effect {
+    class LazorLight : Effect {
         public LazorLight(Vector2 position, int rotation) {
             InitializeVars();
             this.type = 1;

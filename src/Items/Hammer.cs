@@ -2,7 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Tile_Engine.Items {
-    class Hammer : Tile_Engine.Items.Item {
+    class Hammer : Item {
         public Hammer(Vector2 position) {
             InitializeVars();
             this.position = position;

@@ -2,7 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Tile_Engine.Items {
-    class Screwdriver : Tile_Engine.Items.Item {
+    class Screwdriver : Item {
         public Screwdriver(Vector2 position) {
             InitializeVars();
             this.position = position;

@@ -4,7 +4,7 @@ using Tile_Engine.Items;
 using Tile_Engine.Utils;
 
 namespace Tile_Engine.Tiles {
-    class Wall : Tile_Engine.Tiles.Tile { 
+    class Wall : Tile { 
         public Wall(Vector2 position, byte rotation) {
             this.position = position;
             this.rotation = rotation;

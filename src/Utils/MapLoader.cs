@@ -11,14 +11,14 @@ using Tile_Engine.Effects;
 
 namespace Tile_Engine.Utils {
     public static class MapLoader {
-        static NBT.IO.NBTFile nbtFile = new NBTFile();
+        static NBTFile nbtFile = new NBTFile();
 
         public delegate void LoadLevelDelegate(string path);
 
         public static void LoadLevel(string path) {
             nbtFile.Load(path);
 
-            string mapName = (string)((NBT.Tags.Tag)nbtFile.RootTag)["name"];
+            string mapName = (string)nbtFile.RootTag["name"];
 
             #region getDatech
 
@@ -79,7 +79,7 @@ namespace Tile_Engine.Utils {
 
         public static void LoadLevelCompound(string path) {
             nbtFile.Load(path);
-            TagCompound compound = (TagCompound)((NBT.Tags.Tag)nbtFile.RootTag)["levels"];
+            TagCompound compound = (TagCompound)nbtFile.RootTag["levels"];
             List<TagCompound> levelList = new List<TagCompound>();
             for (int i = 0; i < compound.Count; i++) {
                 levelList.Add((TagCompound)compound[i]);
@@ -101,7 +101,7 @@ namespace Tile_Engine.Utils {
 
         public static void LoadLevelFromCompound(string path, int x, int y) {
             nbtFile.Load(path);
-            TagCompound compound = (TagCompound)((NBT.Tags.Tag)nbtFile.RootTag)["levels"];
+            TagCompound compound = (TagCompound)nbtFile.RootTag["levels"];
             List<TagCompound> levelList = new List<TagCompound>();
             for (int i = 0; i < compound.Count; i++) {
                 levelList.Add((TagCompound)compound[i]);
@@ -156,13 +156,13 @@ namespace Tile_Engine.Utils {
 
         public static void CreateLevelCompound(string path) {
             nbtFile = new NBTFile();
-            nbtFile.RootTag.Add("levels", new NBT.Tags.TagCompound());
+            nbtFile.RootTag.Add("levels", new TagCompound());
             nbtFile.Save("levels/levelCompound.lvlc");
         }
 
         public static void SaveLevelToCompound(string path, int x, int y) {
             nbtFile.Load(path);
-            TagCompound compound = (TagCompound)((NBT.Tags.Tag)nbtFile.RootTag)["levels"];
+            TagCompound compound = (TagCompound)nbtFile.RootTag["levels"];
             byte unlocked = 1, completed = 0;
             foreach (var old in compound) {
                 if (old.Key == x + "|" + y) {
@@ -172,10 +172,10 @@ namespace Tile_Engine.Utils {
             }
 
             TagCompound level = new TagCompound();
-            level.Add("x", new NBT.Tags.TagInt(x));
-            level.Add("y", new NBT.Tags.TagInt(y));
-            level.Add("unlocked", new NBT.Tags.TagByte(unlocked));
-            level.Add("completed", new NBT.Tags.TagByte(completed));
+            level.Add("x", new TagInt(x));
+            level.Add("y", new TagInt(y));
+            level.Add("unlocked", new TagByte(unlocked));
+            level.Add("completed", new TagByte(completed));
             WriteMap(level);
             compound.Add(x + "|" + y, level); //replaces the level at x|y
             nbtFile.Save(path);
@@ -189,20 +189,20 @@ namespace Tile_Engine.Utils {
         }
 
         private static void WriteMap(TagCompound map) {
-            map.Add("name", new NBT.Tags.TagString(Constants.mapName));
+            map.Add("name", new TagString(Constants.mapName));
             #region tileSave
             TagCompound tileCompound = new TagCompound();
 
-            tileCompound.Add("size", new NBT.Tags.TagIntArray(new int[] { Constants.mapWidth, Constants.mapHeight }));
+            tileCompound.Add("size", new TagIntArray(new int[] { Constants.mapWidth, Constants.mapHeight }));
             foreach (var tile in Game1.tiles) {
                 if (!isOveriddenTile(tile)) {
                     TagCompound tmp = new TagCompound();
-                    tmp.Add("posX", new NBT.Tags.TagInt((int)tile.position.X));
-                    tmp.Add("posY", new NBT.Tags.TagInt((int)tile.position.Y));
-                    tmp.Add("type", new NBT.Tags.TagInt(tile.type));
-                    tmp.Add("subType", new NBT.Tags.TagInt(tile.subType));
-                    tmp.Add("rotation", new NBT.Tags.TagByte(tile.rotation));
-                    tmp.Add("special", new NBT.Tags.TagIntArray(getSpecialFor(tile)));
+                    tmp.Add("posX", new TagInt((int)tile.position.X));
+                    tmp.Add("posY", new TagInt((int)tile.position.Y));
+                    tmp.Add("type", new TagInt(tile.type));
+                    tmp.Add("subType", new TagInt(tile.subType));
+                    tmp.Add("rotation", new TagByte(tile.rotation));
+                    tmp.Add("special", new TagIntArray(getSpecialFor(tile)));
 
                     tileCompound.Add((int)tile.position.X + "|" + (int)tile.position.Y, tmp);
                 }
@@ -213,15 +213,15 @@ namespace Tile_Engine.Utils {
             #region ItemSave
             TagCompound itemCompound = new TagCompound();
 
-            itemCompound.Add("count", new NBT.Tags.TagInt(Game1.items.Count));
+            itemCompound.Add("count", new TagInt(Game1.items.Count));
             int c = 0;
             foreach (var itm in Game1.items) {
                 TagCompound tmp = new TagCompound();
-                tmp.Add("posX", new NBT.Tags.TagInt((int)itm.position.X));
-                tmp.Add("posY", new NBT.Tags.TagInt((int)itm.position.Y));
-                tmp.Add("type", new NBT.Tags.TagInt(itm.type));
-                tmp.Add("subType", new NBT.Tags.TagInt(itm.subType));
-                tmp.Add("rotation", new NBT.Tags.TagByte(itm.rotation));
+                tmp.Add("posX", new TagInt((int)itm.position.X));
+                tmp.Add("posY", new TagInt((int)itm.position.Y));
+                tmp.Add("type", new TagInt(itm.type));
+                tmp.Add("subType", new TagInt(itm.subType));
+                tmp.Add("rotation", new TagByte(itm.rotation));
 
                 itemCompound.Add("i" + c, tmp);
                 c++;
