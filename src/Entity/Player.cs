@@ -53,21 +53,21 @@ namespace Tile_Engine.Entity {
 			if (cameraPosition.X < 0) {
 				cameraPosition.X = 0;
 			}
-			else if (cameraPosition.X > Constants.mapWidth * 24 - Constants.windowWidth) {
-				cameraPosition.X = Constants.mapWidth * 24 - Constants.windowWidth;
+			else if (cameraPosition.X > Constants.mapWidth * Constants.tileDimension - Constants.windowWidth) {
+				cameraPosition.X = Constants.mapWidth * Constants.tileDimension - Constants.windowWidth;
 			}
 
 			if (cameraPosition.Y < 0) {
 				cameraPosition.Y = 0;
 			}
-			else if (cameraPosition.Y > Constants.mapHeight * 24 - Constants.windowHeight) {
-				cameraPosition.Y = Constants.mapHeight * 24 - Constants.windowHeight;
+			else if (cameraPosition.Y > Constants.mapHeight * Constants.tileDimension - Constants.windowHeight) {
+				cameraPosition.Y = Constants.mapHeight * Constants.tileDimension - Constants.windowHeight;
 			}
 
-			if (Constants.mapWidth * 24 < Constants.windowWidth) {
+			if (Constants.mapWidth * Constants.tileDimension < Constants.windowWidth) {
 				cameraPosition.X = 0;
 			}
-			if (Constants.mapHeight * 24 < Constants.windowHeight) {
+			if (Constants.mapHeight * Constants.tileDimension < Constants.windowHeight) {
 				cameraPosition.Y = 0;
 			}
 		}
@@ -80,17 +80,17 @@ namespace Tile_Engine.Entity {
                 animWalk();
                 rotation = 270f;
 				//moving Canvas
-				absolutePosition.X -= 4f;
+				absolutePosition.X -= Constants.playerWalkSpeed;
 
 				if (cameraPosition.X == 0) { //between
-					position.X -= 4f;
+					position.X -= Constants.playerWalkSpeed;
 				}
 				//last tile
-				else if (cameraPosition.X == Constants.mapWidth * 24 - Constants.windowWidth && position.X > Constants.windowWidth /2) {
-					position.X -= 4f;
+				else if (cameraPosition.X == Constants.mapWidth * Constants.tileDimension - Constants.windowWidth && position.X > Constants.windowWidth /2) {
+					position.X -= Constants.playerWalkSpeed;
 				}
 				else {
-					cameraPosition.X -= 4f;
+					cameraPosition.X -= Constants.playerWalkSpeed;
 				}
             }
             else if (direction == 1 && CanGo(direction)){
@@ -98,16 +98,16 @@ namespace Tile_Engine.Entity {
                 animWalk();
                 rotation = 0f;
                 //moving Canvas
-                absolutePosition.Y -= 4f;
+                absolutePosition.Y -= Constants.playerWalkSpeed;
 
                 if (cameraPosition.Y == 0) { //between
-					position.Y -= 4f;
+					position.Y -= Constants.playerWalkSpeed;
 				}
-				else if (cameraPosition.Y == Constants.mapHeight * 24 - Constants.windowHeight && position.Y > Constants.windowHeight / 2) {
-					position.Y -= 4f;
+				else if (cameraPosition.Y == Constants.mapHeight * Constants.tileDimension - Constants.windowHeight && position.Y > Constants.windowHeight / 2) {
+					position.Y -= Constants.playerWalkSpeed;
 				}
 				else {
-					cameraPosition.Y -= 4f;
+					cameraPosition.Y -= Constants.playerWalkSpeed;
 				}
             }
             else if (direction == 2 && CanGo(direction)) {
@@ -115,32 +115,32 @@ namespace Tile_Engine.Entity {
                 animWalk();
                 rotation = 90f;
 				//moving Canvas
-				absolutePosition.X += 4f;
+				absolutePosition.X += Constants.playerWalkSpeed;
 
 				if(cameraPosition.X == 0 && position.X < Constants.windowWidth / 2) {
-					position.X += 4f;
+					position.X += Constants.playerWalkSpeed;
 				}
-				else  if(cameraPosition.X == Constants.mapWidth * 24 - Constants.windowWidth) { //last tile
-					position.X += 4f;
+				else  if(cameraPosition.X == Constants.mapWidth * Constants.tileDimension - Constants.windowWidth) { //last tile
+					position.X += Constants.playerWalkSpeed;
 				}
 				else {
-					cameraPosition.X += 4f;
+					cameraPosition.X += Constants.playerWalkSpeed;
 				}
             }
             else if (direction == 3 && CanGo(direction)) {
                 walking = true;
                 animWalk();
                 rotation = 180f;
-				absolutePosition.Y += 4f;
+				absolutePosition.Y += Constants.playerWalkSpeed;
 
 				if(cameraPosition.Y == 0 && position.Y < Constants.windowHeight / 2) {
-					position.Y += 4f;
+					position.Y += Constants.playerWalkSpeed;
 				}
-				else  if(cameraPosition.Y == Constants.mapHeight * 24 - Constants.windowHeight) { //last tile
-					position.Y += 4f;
+				else  if(cameraPosition.Y == Constants.mapHeight * Constants.tileDimension - Constants.windowHeight) { //last tile
+					position.Y += Constants.playerWalkSpeed;
 				}
 				else {
-					cameraPosition.Y += 4f;
+					cameraPosition.Y += Constants.playerWalkSpeed;
 				}
 			}
 		}
@@ -151,7 +151,7 @@ namespace Tile_Engine.Entity {
 
 		public void PickUp(Item item) {
 			if (item.type == 0) { // object of type 0 cannot be picked up once placed
-				if (Constants.canPlaceItemAt((int)(item.position.X / 24f), (int)(item.position.Y / 24f))) {
+				if (Constants.canPlaceItemAt((int)(item.position.X / Constants.tileDimension), (int)(item.position.Y / Constants.tileDimension))) {
 					TakeItem(item);
 				}
 			}
@@ -163,8 +163,8 @@ namespace Tile_Engine.Entity {
 		private void TakeItem(Item item) {
 			if (currentTool.type != 0) {
 				currentTool.toDraw = true;
-				int tileX = (int)item.position.X / 24;
-				int tileY = (int)item.position.Y / 24;
+				int tileX = (int)item.position.X / Constants.tileDimension;
+				int tileY = (int)item.position.Y / Constants.tileDimension;
 				currentTool.position = Game1.tiles[tileX, tileY].position;
 				currentTool.inWorld = true;
 			}
@@ -176,11 +176,11 @@ namespace Tile_Engine.Entity {
 		private bool CanGo(byte dir) {
 			int x = 0, y = 1, xDelta = 2, yDelta = 3;
 			int[] data = new int[4];
-			data[x] = (int)Math.Floor(absolutePosition.X / 24f);
-			data[y] = (int)Math.Floor(absolutePosition.Y / 24f);
+			data[x] = (int)Math.Floor(absolutePosition.X / Constants.tileDimension);
+			data[y] = (int)Math.Floor(absolutePosition.Y / Constants.tileDimension);
 
-			data[xDelta] = (int)Math.Floor((absolutePosition.X + 36f) / 24f) - data[x];
-			data[yDelta] = (int)Math.Floor((absolutePosition.Y + 36f) / 24f) - data[y];
+			data[xDelta] = (int)Math.Floor((absolutePosition.X + Constants.playerDimension) / Constants.tileDimension) - data[x];
+			data[yDelta] = (int)Math.Floor((absolutePosition.Y + Constants.playerDimension) / Constants.tileDimension) - data[y];
 
 			if (dir == 0 && isAtEdge(dir)) { // left
 				if (Game1.tiles[data[x] - 1, data[y]].collides || Game1.tiles[data[x] - 1, data[y] + 1].collides) {
@@ -243,22 +243,22 @@ namespace Tile_Engine.Entity {
 
 		private bool isAtEdge(byte dir) {
 			if (dir == 0) {
-				if (Constants.isRoundNumber(absolutePosition.X / 24f)) {
+				if (Constants.isRoundNumber(absolutePosition.X / Constants.tileDimension)) {
 					return true;
 				}
 			}
 			else if (dir == 1) {
-				if (Constants.isRoundNumber(absolutePosition.Y / 24f)) {
+				if (Constants.isRoundNumber(absolutePosition.Y / Constants.tileDimension)) {
 					return true;
 				}
 			}
 			else if (dir == 2) {
-				if (Constants.isRoundNumber((absolutePosition.X + 4 + 36) / 24f)) {
+				if (Constants.isRoundNumber((absolutePosition.X + Constants.playerWalkSpeed + Constants.playerDimension) / Constants.tileDimension)) {
 					return true;
 				}
 			}
 			else if (dir == 3) {
-				if (Constants.isRoundNumber((absolutePosition.Y + 4 + 36) / 24f)) {
+				if (Constants.isRoundNumber((absolutePosition.Y + Constants.playerWalkSpeed + Constants.playerDimension) / Constants.tileDimension)) {
 					return true;
 				}
 			}

@@ -94,14 +94,14 @@ namespace Tile_Engine.Tiles
 
         public virtual void Use(Item item)
         {
-            Item i = Constants.itemAt((int)(position.X / 24), (int)(position.Y / 24));
+            Item i = Constants.itemAt((int)(position.X / Constants.tileDimension), (int)(position.Y / Constants.tileDimension));
             if (i != null)
                 i.Use();
         }
 
         public virtual void SecondaryUse()
         {
-            Item i = Constants.itemAt((int)(position.X / 24), (int)(position.Y / 24));
+            Item i = Constants.itemAt((int)(position.X / Constants.tileDimension), (int)(position.Y / Constants.tileDimension));
             if (i != null)
                 i.SecondaryUse();
         }
@@ -282,8 +282,8 @@ namespace Tile_Engine.Tiles
 
             }
 
-            int x = (int)Math.Floor(this.position.X / 24) + iterateValueX,
-                y = (int)Math.Floor(this.position.Y / 24) + iterateValueY;
+            int x = (int)Math.Floor(this.position.X / Constants.tileDimension) + iterateValueX,
+                y = (int)Math.Floor(this.position.Y / Constants.tileDimension) + iterateValueY;
 
             if (Game1.tiles[x, y] is Mirror || Game1.tiles[x, y] is LazorDetector)
             {
@@ -325,7 +325,7 @@ namespace Tile_Engine.Tiles
                             (m as LazorDetector).ReceiveLazor();
                     }
                 }
-                effects.Add(new LazorLight(new Vector2(x * 24, y * 24), rota).setSubtype(subType));
+                effects.Add(new LazorLight(new Vector2(x * Constants.tileDimension, y * Constants.tileDimension), rota).setSubtype(subType));
                 x += iterateValueX;
                 y += iterateValueY;
             }
@@ -553,8 +553,8 @@ namespace Tile_Engine.Tiles
                 case 3: itrY = 1; break;
             }
 
-            int x = (int)Math.Floor(this.position.X / 24) + itrX,
-                y = (int)Math.Floor(this.position.Y / 24) + itrY;
+            int x = (int)Math.Floor(this.position.X / Constants.tileDimension) + itrX,
+                y = (int)Math.Floor(this.position.Y / Constants.tileDimension) + itrY;
 
             if (Game1.tiles[x, y] is Mirror || Game1.tiles[x, y] is LazorDetector)
             {
@@ -598,7 +598,7 @@ namespace Tile_Engine.Tiles
                         (m as LazorDetector).ReceiveLazor();
                     }
                 }
-                effects.Add(new LazorLight(new Vector2(x * 24, y * 24),
+                effects.Add(new LazorLight(new Vector2(x * Constants.tileDimension, y * Constants.tileDimension),
                             rotation).setSubtype(subType));
                 x += itrX;
                 y += itrY;

@@ -43,7 +43,7 @@ namespace Tile_Engine.Utils {
             for (int i = 0; i < sizes[0]; i++) {
                 for (int j = 0; j < sizes[1]; j++) {
                     try {
-                        TagCompound tmp = (TagCompound)tiles[(i * 24) + "|" + (j * 24)];
+                        TagCompound tmp = (TagCompound)tiles[(i * Constants.tileDimension) + "|" + (j * Constants.tileDimension)];
 
                         m[i, j] = Constants.createTile((int)tmp["posX"], (int)tmp["posY"], (int)tmp["type"], (int)tmp["subType"], (byte)tmp["rotation"]); //create basic tile
 
@@ -120,7 +120,7 @@ namespace Tile_Engine.Utils {
                     for (int i = 0; i < sizes[0]; i++) {
                         for (int j = 0; j < sizes[1]; j++) {
                             try {
-                                TagCompound tmp = (TagCompound)tiles[(i * 24) + "|" + (j * 24)];
+                                TagCompound tmp = (TagCompound)tiles[(i * Constants.tileDimension) + "|" + (j * Constants.tileDimension)];
 
                                 m[i, j] = Constants.createTile((int)tmp["posX"], (int)tmp["posY"], (int)tmp["type"], (int)tmp["subType"], (byte)tmp["rotation"]); //create basic tile
 
@@ -246,7 +246,7 @@ namespace Tile_Engine.Utils {
         }
 
         private static bool isOveriddenTile(Tile t) {
-            if (t.position.X == 0 || t.position.Y == 0 || t.position.X == (Constants.mapWidth - 1) * 24 || t.position.Y == (Constants.mapHeight - 1) * 24 || t.type == 1) { //border pos
+            if (t.position.X == 0 || t.position.Y == 0 || t.position.X == (Constants.mapWidth - 1) * Constants.tileDimension || t.position.Y == (Constants.mapHeight - 1) * Constants.tileDimension || t.type == 1) { //border pos
                 return true;
             }
             return false;
