@@ -450,7 +450,7 @@ namespace Tile_Engine.Utils
                 return tile;
         }
 
-        public static void LinkDaDoars(List<object[]> links)
+        public static void LinkDoors(List<object[]> links)
         {
             foreach (object[] objects in links)
             {

@@ -39,7 +39,7 @@ namespace Tile_Engine.Utils {
             #region TileBuilding
 
             Tile[,] m = MapBuilder.BuildMap(sizes[0], sizes[1]);
-            List<object[]> dOors = new List<object[]>();
+            List<object[]> doors = new List<object[]>();
             for (int i = 0; i < sizes[0]; i++) {
                 for (int j = 0; j < sizes[1]; j++) {
                     try {
@@ -50,7 +50,7 @@ namespace Tile_Engine.Utils {
                         if ((int)tmp["type"] == 3 && (int[])tmp["special"] != null) { //door special
                             object[] spec = { new int[] { i, j }, (int[])tmp["special"] };
 
-                            dOors.Add(spec);
+                            doors.Add(spec);
                         }
                     }
                     catch (Exception) {
@@ -71,7 +71,7 @@ namespace Tile_Engine.Utils {
 
             Game1.tiles = m;
             Game1.items = itms;
-            Constants.LinkDaDoars(dOors);
+            Constants.LinkDoors(doors);
             Constants.mapWidth = sizes[0];
             Constants.mapHeight = sizes[1];
             Constants.mapName = mapName;
@@ -116,7 +116,7 @@ namespace Tile_Engine.Utils {
                     int[] sizes = (int[])tiles["size"].Value;
 
                     Tile[,] m = MapBuilder.BuildMap(sizes[0], sizes[1]);
-                    List<object[]> dOors = new List<object[]>();
+                    List<object[]> doors = new List<object[]>();
                     for (int i = 0; i < sizes[0]; i++) {
                         for (int j = 0; j < sizes[1]; j++) {
                             try {
@@ -125,7 +125,7 @@ namespace Tile_Engine.Utils {
                                 m[i, j] = Constants.createTile((int)tmp["posX"], (int)tmp["posY"], (int)tmp["type"], (int)tmp["subType"], (byte)tmp["rotation"]); //create basic tile
 
                                 if ((int)tmp["type"] == 3 && (int[])tmp["special"] != null) { //door special
-                                    dOors.Add(new object[] { new int[] { i, j }, (int[])tmp["special"] });
+                                    doors.Add(new object[] { new int[] { i, j }, (int[])tmp["special"] });
                                 }
                             }
                             catch (Exception) {
@@ -146,7 +146,7 @@ namespace Tile_Engine.Utils {
 
                     Game1.tiles = m;
                     Game1.items = itms;
-                    Constants.LinkDaDoars(dOors);
+                    Constants.LinkDoors(doors);
                     Constants.mapWidth = sizes[0];
                     Constants.mapHeight = sizes[1];
                     Constants.mapName = (string)level["name"].Value;
