@@ -188,18 +188,18 @@ namespace Tile_Engine.Tiles
         
         public override void Update()
         {
-            bool haveOff = false, allOn = true;
+            bool haveOn = false, allOn = true;
             foreach (Tile t in bound)
                 if (t is UsableTile)
                     if ((t as UsableTile).isOn())
-                        haveOff = true;
+                        haveOn = true;
                     else
                     {
                         allOn = false;
                         break;
                     }
 
-            if (haveOff && allOn)
+            if (haveOn && allOn)
                 this.subType = 1;
         }
     }

@@ -20,12 +20,12 @@ namespace Tile_Engine.Utils
                 XmlElement elem = (XmlElement) xmlDoc.GetElementsByTagName("settings")[0];
 
                 XmlAttribute volumeAttr = elem.Attributes["Volume"];
-                XmlAttribute fscreenChkbox = elem.Attributes["Fullscreen"];
+                XmlAttribute fullscreenAttr = elem.Attributes["Fullscreen"];
 
                 XmlAttribute windWidth = elem.Attributes["windowWidth"];
                 XmlAttribute windHeight = elem.Attributes["windowHeight"];
 
-                int[] retVal = {int.Parse(volumeAttr.Value), int.Parse(fscreenChkbox.Value), int.Parse(windWidth.Value), int.Parse(windHeight.Value)};
+                int[] retVal = {int.Parse(volumeAttr.Value), int.Parse(fullscreenAttr.Value), int.Parse(windWidth.Value), int.Parse(windHeight.Value)};
 
                 return retVal;
 
@@ -64,17 +64,17 @@ namespace Tile_Engine.Utils
                 XmlElement elem = xmlDoc.CreateElement("settings");
 
                 XmlAttribute volumeAttr = xmlDoc.CreateAttribute("Volume");
-                XmlAttribute fscreenChkbox = xmlDoc.CreateAttribute("Fullscreen");
+                XmlAttribute fullscreenAttr = xmlDoc.CreateAttribute("Fullscreen");
                 XmlAttribute windWidth = xmlDoc.CreateAttribute("windowWidth");
                 XmlAttribute windHeight = xmlDoc.CreateAttribute("windowHeight");
 
                 volumeAttr.Value = defaults[0].ToString();
-                fscreenChkbox.Value = defaults[1].ToString();
+                fullscreenAttr.Value = defaults[1].ToString();
                 windWidth.Value = defaults[2].ToString();
                 windHeight.Value = defaults[3].ToString();
 
                 elem.Attributes.Append(volumeAttr);
-                elem.Attributes.Append(fscreenChkbox);
+                elem.Attributes.Append(fullscreenAttr);
                 elem.Attributes.Append(windWidth);
                 elem.Attributes.Append(windHeight);
 
@@ -119,12 +119,12 @@ namespace Tile_Engine.Utils
                 XmlElement elem = xmlDoc.CreateElement("settings");
 
                 XmlAttribute volumeAttr = xmlDoc.CreateAttribute("Volume");
-                XmlAttribute fscreenChkbox = xmlDoc.CreateAttribute("Fullscreen");
+                XmlAttribute fullscreenAttr = xmlDoc.CreateAttribute("Fullscreen");
                 XmlAttribute windWidth = xmlDoc.CreateAttribute("windowWidth");
                 XmlAttribute windHeight = xmlDoc.CreateAttribute("windowHeight");
 
                 elem.Attributes.Append(volumeAttr);
-                elem.Attributes.Append(fscreenChkbox);
+                elem.Attributes.Append(fullscreenAttr);
                 elem.Attributes.Append(windWidth);
                 elem.Attributes.Append(windHeight);
 
