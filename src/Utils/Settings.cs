@@ -58,38 +58,8 @@ namespace Tile_Engine.Utils
             }
             else
             {
-                XmlDocument xmlDoc = new XmlDocument();
-
-                XmlElement root = xmlDoc.CreateElement("root");
-                XmlElement elem = xmlDoc.CreateElement("settings");
-
-                XmlAttribute volumeAttr = xmlDoc.CreateAttribute("Volume");
-                XmlAttribute fullscreenAttr = xmlDoc.CreateAttribute("Fullscreen");
-                XmlAttribute windWidth = xmlDoc.CreateAttribute("windowWidth");
-                XmlAttribute windHeight = xmlDoc.CreateAttribute("windowHeight");
-
-                volumeAttr.Value = defaults[0].ToString();
-                fullscreenAttr.Value = defaults[1].ToString();
-                windWidth.Value = defaults[2].ToString();
-                windHeight.Value = defaults[3].ToString();
-
-                elem.Attributes.Append(volumeAttr);
-                elem.Attributes.Append(fullscreenAttr);
-                elem.Attributes.Append(windWidth);
-                elem.Attributes.Append(windHeight);
-
-                switch (name)
-                {
-                    case "Volume": elem.Attributes["Volume"].Value = value.ToString(); break;
-                    case "Fullscreen": elem.Attributes["Fullscreen"].Value = value.ToString(); break;
-                    case "windowWidth": elem.Attributes["windowWidth"].Value = value.ToString(); break;
-                    case "windowHeight": elem.Attributes["windowHeight"].Value = value.ToString(); break;
-                }
-
-                root.AppendChild(elem);
-                xmlDoc.AppendChild(root);
-                xmlDoc.Save(Directory.GetCurrentDirectory() + "/Settings.xml");
-
+                SaveAll(defaults[0], defaults[1], defaults[2], defaults[3]);
+                Save(name, value);
             }
         }
 
